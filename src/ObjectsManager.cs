@@ -926,7 +926,7 @@ public class ObjectsManager : MonoBehaviour {
 				
 			} else {
 				if (currentNode.nextNode == null || currentNode.nextNode == pPath.begin)
-					currentNode.AddNext(true, 8.0f);
+					currentNode.AddNext(true, 8);
 				
 				currentNode = currentNode.nextNode;
 			}

@@ -96,13 +96,14 @@ public class PathOfNodes : MonoBehaviour
 	{
 		if (length > 2)
 		{
-			// Deletes nodes from the tail down to index 2, leaving begin and the node after it.
-			for (int i = length; i >= 2; i--)
+			// Each node from index length - 2 down to 1 deletes its next, leaving begin and the node after it.
+			for (int i = length - 2; i >= 1; i--)
 			{
 				PathNode node = this[i];
 				node.DeleteNext();
 			}
 			end = this[1];
+			length = 2;
 		}
 	}
 

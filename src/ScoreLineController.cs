@@ -1,6 +1,4 @@
 using UnityEngine;
-using TouchScript.Gestures.Simple;
-using TouchScript.Gestures;
 
 public class ScoreLineController : MonoBehaviour 
 {

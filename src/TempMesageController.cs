@@ -1,6 +1,4 @@
 using UnityEngine;
-using TouchScript.Gestures;
-using TouchScript.Gestures.Simple;
 
 public class TempMesageController : MonoBehaviour 
 {
