@@ -17,6 +17,7 @@ public class MessageBoardController : MonoBehaviour {
 	GameObject resumeButton;
 	GameObject restartButton;
 	GameObject nextButton;
+	GameObject levelsButton;
 
 	void Awake () {
 		title = transform.FindChild("Title").GetComponent<TextMesh>();
@@ -35,7 +36,7 @@ public class MessageBoardController : MonoBehaviour {
 			dh.showStartInfo = true;
 			manager.loadLevelWithAds("PlayLevel");
 		});
-		setButton("LevelsButton", () => manager.loadLevelWithAds(levelsScene));
+		levelsButton = setButton("LevelsButton", () => manager.loadLevelWithAds(levelsScene));
 	}
 
 	GameObject setButton(string childName, PushableButton.Do action) {
@@ -45,7 +46,7 @@ public class MessageBoardController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Next is offered only after a win below the last shipped level.
+	/// The start screen offers only start; next only after a win below the last shipped level.
 	/// </summary>
 	public void setType(BoardType newType) {
 		type = newType;
@@ -53,6 +54,7 @@ public class MessageBoardController : MonoBehaviour {
 		startButton.SetActive(type == BoardType.StartScreen);
 		resumeButton.SetActive(type == BoardType.Pause);
 		restartButton.SetActive(type != BoardType.StartScreen);
+		levelsButton.SetActive(type != BoardType.StartScreen);
 		nextButton.SetActive(type == BoardType.Win && dh.levelToLoad < dh.maxLevelNumber);
 		switch (type) {
 		case BoardType.StartScreen:
