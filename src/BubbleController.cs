@@ -9,8 +9,15 @@ public class BubbleController : MonoBehaviour {
 	
 	}
 
+	// Stands for the bubble's animation, whose end hid it.
+	public float timeToLive = 2f;
+	float time;
+
 	void Update () {
-	
+		time += Time.deltaTime;
+		if (time >= timeToLive) {
+			EndAnimation();
+		}
 	}
 
 	public void Bulb(float x, float y)
@@ -19,7 +26,7 @@ public class BubbleController : MonoBehaviour {
 		// The z position is forced to 0.
 		pos.Set(x, y, 0);
 		transform.position = pos;
-
+		time = 0;
 		gameObject.SetActive(true);
 	}
 
