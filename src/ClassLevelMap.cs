@@ -225,8 +225,8 @@ public class LevelMap
 		{
 			try
 			{
-				stream.Close ();
 				sw.Close ();
+				stream.Close ();
 				
 				res = true;
 			}

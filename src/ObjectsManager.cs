@@ -989,6 +989,7 @@ public class ObjectsManager : MonoBehaviour {
 		
 		fc.twin = sc;
 		sc.twin = fc;
+		fc.teleColor = sc.teleColor = crystalInfo.teleportColor;
 		
 		fc.man = this;
 		sc.man = this;
