@@ -5,10 +5,15 @@ using System.Linq;
 using UnityEngine;
 
 // The host: picks the command, keeps the saved data, builds the scenes, plays the input script and prints.
-static class Program {
+static partial class Program {
 	// Each command takes its arguments; other screens add theirs here.
 	static readonly Dictionary<string, Func<string[], int>> commands = new Dictionary<string, Func<string[], int>> {
 		{ "play", Play },
+		{ "levels", Levels },
+		{ "save-level", SaveLevel }, { "load-level", LoadLevel },
+		{ "watch", Watch },
+		{ "top", Top }, { "rename", Rename },
+		{ "menu", Menu },
 	};
 
 	static int Main (string[] args) {

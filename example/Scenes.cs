@@ -4,6 +4,10 @@ using UnityEngine;
 static class Scenes {
 	public static void Register () {
 		Host.RegisterScene("PlayLevel", PlayLevelScene.Build);
+		Host.RegisterScene("Menu", MenuScene.Build);
+		Host.RegisterScene("Levels", Program.BuildLevelsScene);
+		Host.RegisterScene("TopPlayers", Program.BuildTopPlayers);
+		Host.RegisterScene("EditRemoteInfo", Program.BuildEditRemoteInfo);
 	}
 
 	// The one DataHolder (it keeps itself through scene loads) with its audio player: music on itself, eight effect sources on its SFX child.
