@@ -8,7 +8,7 @@ using UnityEngine;
 static partial class Program {
 	// save-level LEVEL NAME: the level as play starts it, saved to custlvls/NAME.xml.
 	static int SaveLevel (string[] args) {
-		ObjectsManager m = BuildLevel(int.Parse(args[0]));
+		ObjectsManager m = StartLevel(int.Parse(args[0]));
 		bool saved = new LevelMap().Save(m, args[1], false);
 		FileInfo file = new FileInfo(Path.Combine(Application.dataPath, "custlvls", args[1] + ".xml"));
 		Console.WriteLine("saved " + saved + ": " + file.FullName + "  " + (file.Exists ? file.Length + " bytes" : "missing"));
@@ -17,7 +17,7 @@ static partial class Program {
 
 	// load-level NAME: level 1 on screen, then custlvls/NAME.xml read, the objects cleared and rebuilt from it.
 	static int LoadLevel (string[] args) {
-		ObjectsManager m = BuildLevel(1);
+		ObjectsManager m = StartLevel(1);
 		LevelMap map = new LevelMap();
 		bool loaded = map.Load(args[0], m, false);
 		Console.WriteLine("loaded " + loaded);
@@ -27,15 +27,6 @@ static partial class Program {
 		}
 		PrintObjects(m);
 		return loaded ? 0 : 1;
-	}
-
-	static ObjectsManager BuildLevel (int level) {
-		DataHolder dh = DataHolder.getInstance();
-		dh.levelToLoad = level;
-		dh.showStartInfo = true;
-		Application.LoadLevel("PlayLevel");
-		Host.Frames(3);
-		return Host.AllObjects().Select(o => o.GetComponent<ObjectsManager>()).First(c => c != null);
 	}
 
 	public static void PrintObjects (ObjectsManager m) {

@@ -37,14 +37,24 @@ static partial class Program {
 
 	// play LEVEL [SCRIPT]: starts the level as its button on the level select does, then plays the script.
 	static int Play (string[] args) {
-		DataHolder dh = DataHolder.getInstance();
-		dh.levelToLoad = int.Parse(args[0]);
-		dh.showStartInfo = true;
-		Application.LoadLevel("PlayLevel");
-		Host.Frames(3);
+		StartLevel(int.Parse(args[0]));
 		Run(string.Join(" ", args.Skip(1)));
 		PrintLevel();
 		return 0;
+	}
+
+	// As a level button does: the level to load, its start board, PlayLevel.
+	public static ObjectsManager StartLevel (int level) {
+		DataHolder dh = DataHolder.getInstance();
+		dh.levelToLoad = level;
+		dh.showStartInfo = true;
+		Application.LoadLevel("PlayLevel");
+		Host.Frames(3);
+		return Manager();
+	}
+
+	public static ObjectsManager Manager () {
+		return Host.AllObjects().Select(o => o.GetComponent<ObjectsManager>()).FirstOrDefault(c => c != null);
 	}
 
 	// Steps: start, left, right, up, down, tap, pause, wait N, press NAME.
@@ -100,7 +110,7 @@ static partial class Program {
 
 	static void PrintLevel () {
 		Console.WriteLine("scene " + Application.loadedLevelName);
-		ObjectsManager m = Host.AllObjects().Select(o => o.GetComponent<ObjectsManager>()).FirstOrDefault(c => c != null);
+		ObjectsManager m = Manager();
 		if (m == null) {
 			return;
 		}

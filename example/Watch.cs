@@ -5,11 +5,7 @@ using UnityEngine;
 // watch LEVEL SCRIPT: plays as play does and prints, after each step, the marker, its lives and the pickups.
 static partial class Program {
 	static int Watch (string[] args) {
-		DataHolder dh = DataHolder.getInstance();
-		dh.levelToLoad = int.Parse(args[0]);
-		dh.showStartInfo = true;
-		Application.LoadLevel("PlayLevel");
-		Host.Frames(3);
+		StartLevel(int.Parse(args[0]));
 		string[] steps = args.Skip(1).SelectMany(a => a.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 		for (int i = 0; i < steps.Length; i++) {
 			string s = steps[i].ToLowerInvariant() == "wait" || steps[i].ToLowerInvariant() == "press" ? steps[i] + " " + steps[++i] : steps[i];
@@ -21,7 +17,7 @@ static partial class Program {
 	}
 
 	static void PrintWatch () {
-		ObjectsManager m = Host.AllObjects().Select(o => o.GetComponent<ObjectsManager>()).First(c => c != null);
+		ObjectsManager m = Manager();
 		PlayerController p = m.player;
 		Console.WriteLine("  t " + Time.time.ToString("0.00") + "  " + m.state + "  lives " + p.lives + (p.dizzy ? "  dizzy " + p.dizzyTime.ToString("0.00") + " " + (p.renderer.material.color.a > 0 ? "shown" : "hidden") : "")
 			+ "  at " + Fmt(p.transform.position) + " " + p.movingDirection + "  speed " + p.pathSpeed + (p.attackable ? "  attackable" : "") + (m.cutPath.gameObject.activeSelf ? "  cut nodes " + m.cutPath.length : "")

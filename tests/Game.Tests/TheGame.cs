@@ -14,17 +14,13 @@ static class TheGame {
 
 	// The level as its button on the level select starts it: the Start board first.
 	public static ObjectsManager Play (int level, string script = "") {
-		DataHolder dh = DataHolder.getInstance();
-		dh.levelToLoad = level;
-		dh.showStartInfo = true;
-		Application.LoadLevel("PlayLevel");
-		Host.Frames(3);
+		Program.StartLevel(level);
 		Program.Run(script);
 		return Manager();
 	}
 
 	public static ObjectsManager Manager () {
-		return Find<ObjectsManager>();
+		return Program.Manager();
 	}
 
 	public static T Find<T> () where T : Component {
