@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}

@@ -72,7 +72,6 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		[field: SerializeField] public Vector2 velocity { get; set; }
-		[field: SerializeField] public bool isKinematic { get; set; }
 	}
 
 	public struct RaycastHit2D
@@ -86,7 +85,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
@@ -164,7 +162,7 @@ namespace UnityEngine
 
 		static void Bounce (Rigidbody2D body, Vector2 normal)
 		{
-			float into = body == null || body.isKinematic ? 0 : Vector2.Dot(body.velocity, normal);
+			float into = body == null ? 0 : Vector2.Dot(body.velocity, normal);
 			if (into > 0)
 				body.velocity -= 2 * into * normal;
 		}

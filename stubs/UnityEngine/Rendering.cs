@@ -41,7 +41,7 @@ namespace UnityEngine
 				s = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
 				TextMesh text = GetComponent<TextMesh>();
 				if (text != null)
-					s = new Vector3(0.1f * text.characterSize * (text.text ?? "").Length * s.x, 0.1f * text.characterSize * s.y, 0);
+					s = new Vector3(0.1f * (text.text ?? "").Length * s.x, 0.1f * s.y, 0);
 				return new Bounds(transform.position, s);
 			}
 		}
@@ -58,23 +58,19 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		Vector3[] verts = new Vector3[0], norms = new Vector3[0];
+		Vector3[] verts = new Vector3[0];
 		int[] tris = new int[0];
-		Vector2[] uvs = new Vector2[0];
 
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
-		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])norms.Clone(); } }
 		public Bounds bounds { get; set; }
 
-		internal Mesh Copy () { return new Mesh { name = name, verts = verts, tris = tris, uvs = uvs, norms = norms, bounds = bounds }; }
+		internal Mesh Copy () { return new Mesh { name = name, verts = verts, tris = tris, bounds = bounds }; }
 
 		public void Clear ()
 		{
-			verts = norms = new Vector3[0];
+			verts = new Vector3[0];
 			tris = new int[0];
-			uvs = new Vector2[0];
 		}
 
 		public void RecalculateBounds ()
@@ -82,17 +78,6 @@ namespace UnityEngine
 			Vector3 min = new Vector3(verts.Min(v => v.x), verts.Min(v => v.y), verts.Min(v => v.z));
 			Vector3 max = new Vector3(verts.Max(v => v.x), verts.Max(v => v.y), verts.Max(v => v.z));
 			bounds = new Bounds((min + max) * 0.5f, max - min);
-		}
-
-		public void RecalculateNormals ()
-		{
-			norms = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < tris.Length; i += 3) {
-				Vector3 n = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-				for (int k = 0; k < 3; k++)
-					norms[tris[i + k]] += n;
-			}
-			norms = norms.Select(n => n.normalized).ToArray();
 		}
 	}
 
@@ -118,10 +103,8 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		readonly HashSet<char> characters = new HashSet<char>();
-
-		public void RequestCharactersInTexture (string characters) { this.characters.UnionWith(characters); }
-		public bool HasCharacter (char c) { return characters.Contains(c); }
+		// Nothing renders, so no glyph texture is made.
+		public void RequestCharactersInTexture (string characters) { }
 	}
 
 	public class TextMesh : Component
@@ -129,15 +112,12 @@ namespace UnityEngine
 		[field: SerializeField] public string text { get; set; } = "";
 		[field: SerializeField] public Color color { get; set; } = Color.white;
 		[field: SerializeField] public Font font { get; set; }
-		[field: SerializeField] public float characterSize { get; set; } = 1;
 	}
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-		public void SetBool (string name, bool value) { bools[name] = value; }
-		public bool GetBool (string name) { return bools.TryGetValue(name, out bool v) && v; }
+		// Nothing animates: the parameter is taken and dropped.
+		public void SetBool (string name, bool value) { }
 	}
 
 	public class ParticleSystem : Component
