@@ -47,9 +47,11 @@ public class MessageBoardController : MonoBehaviour {
 
 	/// <summary>
 	/// The start screen offers only start; next only after a win below the last shipped level.
+	/// While any board is up the pause button is locked; resumeAll unlocks it.
 	/// </summary>
 	public void setType(BoardType newType) {
 		type = newType;
+		manager.pauseButton.locked = true;
 		DataHolder dh = DataHolder.getInstance();
 		startButton.SetActive(type == BoardType.StartScreen);
 		resumeButton.SetActive(type == BoardType.Pause);

@@ -61,6 +61,16 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void ThePauseButtonDoesNothingUnderTheStartAndWinBoards () {
+		TheGame.NewInstall();
+		ObjectsManager m = TheGame.Play(5, "pause");
+		Assert.Equal(MessageBoardController.BoardType.StartScreen, m.messageBoard.type);
+		m = TheGame.Play(1, "start up wait 30 right wait 60 up wait 320 down wait 110 left wait 70 down wait 400 pause");
+		Assert.Equal(MessageBoardController.BoardType.Win, m.messageBoard.type);
+		Assert.Equal(ObjectsManager.State.Won, m.state);
+	}
+
+	[Fact]
 	public void TheHudTellsLivesPercentClockAndScoreAndFlashesOverTheLastTenSeconds () {
 		TheGame.NewInstall();
 		ObjectsManager m = TheGame.Play(1, "start right wait 100 up wait 400");
