@@ -123,8 +123,9 @@ static class PlayLevelScene {
 		gui.manager = m;
 		gui.timer = timer;
 		gui.playerController = player;
-		Text("Clock", gui.transform, 2.6f, 0, "");
-		Text("Score", null, -1.8f, -4.6f, "").gameObject.AddComponent<BMGUIScore>().manager = m;
+		// The clock's colour is the one BMGUIController restores after the alert; the score label reads 0 until the first capture.
+		Text("Clock", gui.transform, 2.6f, 0, "").color = new Color(1, 209f / 255f, 1);
+		Text("Score", null, -1.8f, -4.6f, "SCORE:0").gameObject.AddComponent<BMGUIScore>().manager = m;
 
 		GameObject pause = Make("PauseButton", null, 0, 0, 0.8f, 0.8f, UI);
 		Paint<MeshRenderer>(pause, Color.white);

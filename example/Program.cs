@@ -122,7 +122,8 @@ static partial class Program {
 			+ "  lives " + m.player.lives + "  timer " + m.timer.getThisTimeStr());
 		Console.WriteLine("player at " + Fmt(m.player.transform.position) + "  moving " + m.player.movingDirection + (m.player.attackable ? "  cutting" : ""));
 		Transform gui = GameObject.Find("GUI").transform;
-		Console.WriteLine("hud: " + gui.GetComponent<TextMesh>().text + "  clock: " + gui.FindChild("Clock").GetComponent<TextMesh>().text
+		TextMesh clock = gui.FindChild("Clock").GetComponent<TextMesh>();
+		Console.WriteLine("hud: " + gui.GetComponent<TextMesh>().text + "  clock: " + clock.text + " (green " + clock.color.g.ToString("0.00") + ")"
 			+ "  score: " + GameObject.Find("Score").GetComponent<TextMesh>().text);
 		if (m.infoController != null) {
 			Transform msg = m.infoController.message.transform;

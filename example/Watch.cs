@@ -18,6 +18,10 @@ static partial class Program {
 
 	static void PrintWatch () {
 		ObjectsManager m = Manager();
+		if (m == null) {
+			PrintLevel();
+			return;
+		}
 		PlayerController p = m.player;
 		Console.WriteLine("  t " + Time.time.ToString("0.00") + "  " + m.state + "  lives " + p.lives + (p.dizzy ? "  dizzy " + p.dizzyTime.ToString("0.00") + " " + (p.renderer.material.color.a > 0 ? "shown" : "hidden") : "")
 			+ "  at " + Fmt(p.transform.position) + " " + p.movingDirection + "  speed " + p.pathSpeed + (p.attackable ? "  attackable" : "") + (m.cutPath.gameObject.activeSelf ? "  cut nodes " + m.cutPath.length : "")
