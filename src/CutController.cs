@@ -112,12 +112,10 @@ public class CutController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Back to the first segment, hidden. Its end node keeps no colliders: AddColliders on a node
-	/// without a next one only drops them.
+	/// Back to the first segment, hidden.
 	/// </summary>
 	void dropCut () {
 		cutPath.Drop();
-		cutPath.end.AddColliders(false, 15);
 		cutPath.gameObject.SetActive(false);
 	}
 

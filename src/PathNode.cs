@@ -275,6 +275,7 @@ public class PathNode: MonoBehaviour
         newNode.pathColliderTrigger = null;
         if (newNode)
         {
+            newNode.previousNode = this;
             if (nextNode)
             {
                 nextNode.previousNode = newNode;
@@ -291,18 +292,17 @@ public class PathNode: MonoBehaviour
             }
 
             this.setNextNode(newNode);
-            newNode.previousNode = this;
         }
         return newGameObject;
     }
 
     /// <summary>
-    /// Stops at the tail, at the head, on returning to startingObject in a loop, or when the
+    /// Stops after the tail, at the head, on returning to startingObject in a loop, or when the
     /// indices are already below prevIndex, and caps the depth at index 10000.
     /// </summary>
     void renameSubsequent(GameObject startingObject, int prevIndex)
     {
-        if (nextNode == null || previousNode == null || gameObject.Equals(startingObject) || index < prevIndex)
+        if (previousNode == null || gameObject.Equals(startingObject) || index < prevIndex)
         {
             return;
         }
@@ -315,12 +315,15 @@ public class PathNode: MonoBehaviour
         index = prevIndex + 1;
         gameObject.name = "CN" + index;
 
-        nextNode.renameSubsequent(startingObject, index);
+        if (nextNode != null)
+        {
+            nextNode.renameSubsequent(startingObject, index);
+        }
     }
 
 	/// <summary>
 	/// Unlinks and destroys the next node together with its collider objects, then joins this node
-	/// to the node after it.
+	/// to the node after it. A node left as the tail drops its forward and its own colliders.
 	/// </summary>
 	public void DeleteNext()
 	{
@@ -342,6 +345,10 @@ public class PathNode: MonoBehaviour
 			if (nextNode)
 			{
 				nextNode.previousNode = this;
+			} else
+			{
+				_forward = Vector3.zero;
+				AddColliders(false, 0);
 			}
 			DestroyImmediate(gameObject);
         }
@@ -349,7 +356,7 @@ public class PathNode: MonoBehaviour
 
 	/// <summary>
 	/// Layers 12 and 13 mark the solid and trigger colliders of a finished cut; any collider that
-	/// is missing is created on those layers.
+	/// is missing is created on those layers, and both are fitted over the segment.
 	/// </summary>
 	public void setFinishedCutPathNode()
 	{
@@ -369,7 +376,7 @@ public class PathNode: MonoBehaviour
             pathCollider.gameObject.SetActive(true);
             pathCollider.gameObject.layer = 12;
         }
-
+        ReOrientPathColliders();
     }
 
     /// <summary>

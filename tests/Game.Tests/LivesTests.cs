@@ -31,7 +31,12 @@ public class LivesTests {
 	[Fact]
 	public void WithNoLifeLeftTheGameIsLostAndTheLossSaved () {
 		TheGame.NewInstall();
-		ObjectsManager m = TheGame.Play(1, "start" + SelfCut + SelfCut + SelfCut);
+		ObjectsManager m = TheGame.Play(1, "start" + SelfCut);
+		// The dropped cut's last node owns no colliders and no forward.
+		Assert.Equal(2, m.cutPath.length);
+		Assert.False(m.cutPath.end.pathCollider);
+		Assert.Equal(Vector3.zero, m.cutPath.end.forward);
+		Program.Run(SelfCut + SelfCut);
 		Assert.Equal(0, m.player.lives);
 		Assert.Equal(ObjectsManager.State.Lost, m.state);
 		Assert.Equal(MessageBoardController.BoardType.GameOver, m.messageBoard.type);

@@ -25,6 +25,19 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void ANodeAddedAfterTheFirstIsNumberedAndTheNodesAfterItRenumbered () {
+		TheGame.NewInstall();
+		// The cut up, then right: begin, a corner and the end.
+		PathOfNodes cut = TheGame.Play(1, "start up wait 30 right wait 10").cutPath;
+		cut.begin.AddNext(false, 15);
+		List<string> nodes = new List<string>();
+		for (PathNode n = cut.begin; n != null; n = n.nextNode) {
+			nodes.Add(n.name + " " + n.index);
+		}
+		Assert.Equal(new[] { "CN0 0", "CN1 1", "CN2 2", "CN3 3" }, nodes);
+	}
+
+	[Fact]
 	public void PauseHoldsEverythingUntilResume () {
 		TheGame.NewInstall();
 		ObjectsManager m = TheGame.Play(1, "start up wait 30 pause");
