@@ -21,7 +21,7 @@ public class RemoteConnector : MonoBehaviour
     public delegate string ProcessResponce(string responce);
     public delegate void ResponseCallback();
 
-    public bool requestComplete = false;
+    public volatile bool requestComplete = false;
     public RemoteController parent = null;
     public RemoteInfoEditor parentEditor = null;
 
@@ -244,6 +244,7 @@ public class RemoteConnector : MonoBehaviour
             WebResponse resp = webRequest.EndGetResponse(result);
             StreamReader sr = new StreamReader(resp.GetResponseStream(), Encoding.UTF8);
             responseStr = sr.ReadToEnd();
+            resp.Close();
             // Set last so that responseStr is already filled when the flag is seen.
             requestComplete = true;
         }

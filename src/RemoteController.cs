@@ -48,10 +48,11 @@ public class RemoteController : MonoBehaviour
 
 	void Update () 
 	{
-        // Polls the flag that FinishWebRequest sets on a worker thread. The flag is cleared after
-        // handling so that each reply is processed once.
+        // Polls the flag that FinishWebRequest sets on a worker thread. The flag is cleared before
+        // handling so that each reply is processed once and the next request may set it again.
         if (connector.requestComplete)
         {
+            connector.requestComplete = false;
             if (connector.error != null && connector.error != String.Empty)
             {
                 ShowError(connector.error);
@@ -70,7 +71,6 @@ public class RemoteController : MonoBehaviour
                     currentCallback();
                 }
             }
-            connector.requestComplete = false;
         }
 	}
 
@@ -176,9 +176,8 @@ public class RemoteController : MonoBehaviour
         }
         else if (responce.StartsWith("ERROR"))
         {
-            // Drops "ERROR" plus one separator character (6 in total). A reply of exactly "ERROR"
-            // has only 5 characters and would throw here.
-            return responce.Remove(0, 6);
+            // Drops "ERROR" plus one separator character (6 in total). A bare "ERROR" tells no reason.
+            return responce.Length > 6 ? responce.Remove(0, 6) : "SERVER ERROR.";
         }
         return "SERVER ERROR.";
     }
@@ -199,7 +198,7 @@ public class RemoteController : MonoBehaviour
         }
         else if (responce.StartsWith("ERROR"))
         {
-            return responce.Remove(0, 6);
+            return responce.Length > 6 ? responce.Remove(0, 6) : "SERVER ERROR.";
         }
         return "SERVER ERROR.";
     }
@@ -214,7 +213,7 @@ public class RemoteController : MonoBehaviour
                 updateMyPlayerInfo(responce);
                 data.save();
             }
-            catch (UnityEngine.UnityException)
+            catch (Exception)
             {
                 return "EXCEPTION IN GAME.";
             }
@@ -222,7 +221,7 @@ public class RemoteController : MonoBehaviour
         }
         else if (responce.StartsWith("ERROR"))
         {
-            return responce.Remove(0, 6);
+            return responce.Length > 6 ? responce.Remove(0, 6) : "SERVER ERROR.";
         }
         return "SERVER ERROR.";
     }
@@ -240,7 +239,7 @@ public class RemoteController : MonoBehaviour
                 data.remote_lastUpdate = DateTime.UtcNow;
                 data.save();
             }
-            catch (UnityEngine.UnityException)
+            catch (Exception)
             {
                 return "EXCEPTION IN GAME.";
             }
@@ -248,7 +247,7 @@ public class RemoteController : MonoBehaviour
         }
         else if (responce.StartsWith("ERROR"))
         {
-            return responce.Remove(0, 6);
+            return responce.Length > 6 ? responce.Remove(0, 6) : "SERVER ERROR.";
         }
         return "SERVER ERROR.";
     }

@@ -26,8 +26,8 @@ public class RemoteInfoEditor : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same polling pattern as RemoteController: the reply is handled on the main thread, then the
-    /// flag is cleared.
+    /// Polls as RemoteController does: the reply is handled on the main thread, then the flag is
+    /// cleared; here no callback starts another request.
     /// </summary>
     void Update()
     {
@@ -99,8 +99,8 @@ public class RemoteInfoEditor : MonoBehaviour {
         }
         else if (responce.StartsWith("ERROR"))
         {
-            // Drops "ERROR" and one separator character; a reply of exactly "ERROR" would throw.
-            return responce.Remove(0, 6);
+            // Drops "ERROR" and one separator character; a bare "ERROR" tells no reason.
+            return responce.Length > 6 ? responce.Remove(0, 6) : "SERVER ERROR.";
         }
         return "SERVER ERROR.";
     }

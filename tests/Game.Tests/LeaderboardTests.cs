@@ -59,6 +59,21 @@ public class LeaderboardTests : IDisposable {
 		Assert.Equal("Player 1", rc.board.lineControllers[0].tm_name.text);
 	}
 
+	// A reply is taken once: the error shows and the flag is cleared.
+	[Theory]
+	[InlineData("ERROR", "SERVER ERROR.")]
+	[InlineData("1 x 0  3 AND 8 Player 1", "EXCEPTION IN GAME.")]
+	public void ABareErrorOrAMalformedUserInfoShowsAnError (string reply, string shown) {
+		RemoteController rc = Program.OpenTop();
+		rc.currentProcessor = rc.ProcessUserInfo;
+		rc.connector.responseStr = reply;
+		rc.connector.requestComplete = true;
+		Host.Frame();
+		Assert.Equal("OOPS, AN ERROR APPEARED", rc.tempMessage.mainText.text);
+		Assert.Equal(shown, rc.tempMessage.secondaryText.text);
+		Assert.False(rc.connector.requestComplete);
+	}
+
 	[Fact]
 	public void RenameIsSavedAndTheBoardShowsTheNewName () {
 		Program.OpenTop();
