@@ -216,6 +216,8 @@ public class LevelMap
 			SerializeMe (stream);
 			
 			stream.Flush ();
+			
+			res = true;
 		}
 		catch (Exception e)
 		{
@@ -227,8 +229,6 @@ public class LevelMap
 			{
 				sw.Close ();
 				stream.Close ();
-				
-				res = true;
 			}
 			catch (Exception e)
 			{

@@ -60,7 +60,7 @@ public class InterstitialController
 			AdBuddizBinding.ShowAd();
 			return true;
 		}
-		else if (andr_interstitial.IsLoaded())
+		else if (andr_interstitial != null && andr_interstitial.IsLoaded())
 		{
 			andr_interstitial.AdOpened += (object sender, System.EventArgs e) => {
 				Application.LoadLevel(levelToLoad);
