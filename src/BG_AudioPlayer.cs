@@ -115,7 +115,6 @@ public void setMuteSFX(bool _SFXmute)
 				if (SFXSources[i].isPlaying)
 				{
 					SFXSources[i].Stop();
-					break;
 				}
 			}
 		}

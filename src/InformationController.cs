@@ -482,16 +482,16 @@ public class InformationController : MonoBehaviour {
 		scen2ListenInfo.addPoint( 12f, "Swipe", 0f, -1.5f, string.Empty, string.Empty);
 		scen2ListenInfo.addPoint( 13f, "HideHand", 0f, 0f, string.Empty, string.Empty);
 
-		scen2ListenInfo.addPoint( 16.5f, "ShowHand", 3f, -0.5f, string.Empty, string.Empty);
-		scen2ListenInfo.addPoint( 17f, "Swipe", 2f, 0f, string.Empty, string.Empty);
+		scen2ListenInfo.addPoint( 16.5f, "ShowHand", 3f, 0.5f, string.Empty, string.Empty);
+		scen2ListenInfo.addPoint( 17f, "Swipe", 0f, -1.5f, string.Empty, string.Empty);
 		scen2ListenInfo.addPoint( 18f, "HideHand", 0f, 0f, string.Empty, string.Empty);
 
 		scen2ListenInfo.addPoint( 21.5f, "ShowHand", 3f, 0.5f, string.Empty, string.Empty);
 		scen2ListenInfo.addPoint( 22f, "Swipe", 0f, -1.5f, string.Empty, string.Empty);
 		scen2ListenInfo.addPoint( 23f, "HideHand", 0f, 0f, string.Empty, string.Empty);
 
-		scen2ListenInfo.addPoint( 26.5f, "ShowHand", 3f, -0.5f, string.Empty, string.Empty);
-		scen2ListenInfo.addPoint( 27f, "Swipe", 2f, 0f, string.Empty, string.Empty);
+		scen2ListenInfo.addPoint( 26.5f, "ShowHand", 3f, 0.5f, string.Empty, string.Empty);
+		scen2ListenInfo.addPoint( 27f, "Swipe", 0f, -1.5f, string.Empty, string.Empty);
 		scen2ListenInfo.addPoint( 28f, "HideHand", 0f, 0f, string.Empty, string.Empty);
 
         scenarios.Add(scen2ListenInfo);

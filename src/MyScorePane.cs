@@ -61,7 +61,7 @@ public class MyScorePane : MonoBehaviour {
 			+ "|" + ((platform == null || platform == string.Empty) ? " ? " : platform) + "]";
 		// The "0,0" format pads to at least two digits, so a score of 0 shows as "00" and 5 as
 		// "05".
-		score.text = totalScore.ToString("0,0");
+		score.text = totalScore.ToString("#,0");
 		alignName();
 	}
 	

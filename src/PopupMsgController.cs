@@ -32,9 +32,7 @@ public class PopupMsgController : MonoBehaviour {
 				SetOpacity(TweenFunctions.linear(time - (timeToLive * 0.5f),1, -1, timeToLive * 0.5f ));
 			}
 			Vector3 point = transform.position;
-			// Movement uses fixedDeltaTime though the method runs in Update, so speed follows the
-			// fixed step rather than frame time.
-			point.y += upSpeed * Time.fixedDeltaTime;
+			point.y += upSpeed * Time.deltaTime;
 			transform.position = point;
 		}	
 	}

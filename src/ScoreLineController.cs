@@ -62,7 +62,7 @@ public class ScoreLineController : MonoBehaviour
 							   + (platform == null || platform == string.Empty ? " ? "  : platform) 
 								 + "]";
 		tm_countryPlatform.text = countryPlatformStr;
-		tm_score.text = totalScore.ToString("0,0");
+		tm_score.text = totalScore.ToString("#,0");
 	}
 	
 	public void setEmpty(int rank) {
