@@ -59,8 +59,7 @@ public class MyScorePane : MonoBehaviour {
 		rank.text = ((rankVal <= 0) ? "Rate: ?" : ("Rate: " + rankVal.ToString())) + " of " + totalPlayers.ToString();
 		CountryPlaform.text = "[" + ((country == null || country == string.Empty)  ? " ? " : country) 
 			+ "|" + ((platform == null || platform == string.Empty) ? " ? " : platform) + "]";
-		// The "0,0" format pads to at least two digits, so a score of 0 shows as "00" and 5 as
-		// "05".
+		// Thousands are grouped with commas; a score below 10 shows as one digit, e.g. "0" or "5".
 		score.text = totalScore.ToString("#,0");
 		alignName();
 	}
