@@ -529,7 +529,7 @@ public class ObjectsManager : MonoBehaviour {
 		commandsReceiver.dismissFilter();
 	}
 
-	#region EditorledPart
+	#region Editor part
 	public void forceClearEditor() {
 		balls = enemies.transform.GetComponentsInChildren<EnemyController>();
 		foreach (EnemyController b in balls) {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The level select (J7) and its hidden unlock (J10), through the example's Levels scene and its steps.
+// The level select and its hidden unlock, through the example's Levels scene and its steps.
 public class LevelSelectTests {
 	// The level select, opened on the saved page given.
 	static BlockSwiper Open (int page) {
