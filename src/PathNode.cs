@@ -329,7 +329,7 @@ public class PathNode: MonoBehaviour
 	{
 		if (nextNode)
 		{
-			GameObject gameObject = nextNode.gameObject;
+			GameObject nextObject = nextNode.gameObject;
 
 			if (nextNode.pathCollider != null)
 			{
@@ -350,7 +350,7 @@ public class PathNode: MonoBehaviour
 				_forward = Vector3.zero;
 				AddColliders(false, 0);
 			}
-			DestroyImmediate(gameObject);
+			DestroyImmediate(nextObject);
         }
 	}
 

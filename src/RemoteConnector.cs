@@ -68,11 +68,11 @@ public class RemoteConnector : MonoBehaviour
     /// Builds the query string for the given endpoint path. The cases match the literal paths, so
     /// changing a req_ field without changing its case here leaves only cur_time in the query.
     /// </summary>
-    private string prepareDataInURL(string req_get_score)
+    private string prepareDataInURL(string requestPath)
     {
         string requestStr = string.Empty;
         String unicode = "UTF-8";
-        switch (req_get_score)
+        switch (requestPath)
         {
             case "/zonix/user/create":
                 {
