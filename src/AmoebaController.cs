@@ -85,9 +85,7 @@ public class AmoebaController : MonoBehaviour {
 	void FixedUpdate () 
 	{
 		if(Mathf.Abs(this.transform.position.y) > limitYAbs) {
-			Vector3 scaleOfCrap = this.transform.localScale;
-			scaleOfCrap = Vector3.one;
-			this.transform.localScale = scaleOfCrap;
+			this.transform.localScale = Vector3.one;
 			
 			// Scale and cycle are reset before returning to the pool, because init multiplies
 			// cycleTime.

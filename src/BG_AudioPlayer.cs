@@ -18,11 +18,7 @@ public class BG_AudioPlayer : MonoBehaviour {
 	public void Start () 
 	{
 	
-		bool play = false;
-		
-		play = DataHolder.getInstance().playMusic;
-		
-		if (play)
+		if (DataHolder.getInstance().playMusic)
 		{
 			if (audioClips.Length>0)
 				PlayClip(0);

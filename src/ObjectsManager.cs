@@ -393,8 +393,7 @@ public class ObjectsManager : MonoBehaviour {
 	/// Bonus for the lives left: 3 lives × 50 gives 150 points.
 	/// </summary>
 	public int getLifeBonus(int lives) {
-		int res = lifeBonusVal * lives;
-		return res;
+		return lifeBonusVal * lives;
 	}
 
 	/// <summary>

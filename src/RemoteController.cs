@@ -110,7 +110,7 @@ public class RemoteController : MonoBehaviour
     public void TransferMyInfo()
     {
         myScore.playerName = data.myInfo.name;
-        myScore.rankVal = (int) data.myInfo.rank;
+        myScore.rankVal = data.myInfo.rank;
         myScore.totalPlayers = data.total_players;
         myScore.country = data.myInfo.country;
     }

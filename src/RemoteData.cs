@@ -30,8 +30,7 @@ public class RemoteData
 		myInfo = new PlayerScoreInfo();
         myNewInfo = new PlayerScoreInfo();
         total_players = 0;
-        string platform = "AND";
-        myInfo.platform = platform;
+        myInfo.platform = "AND";
 		remote_scores = new PlayerScoreInfo[data_length];
 		for(int i = 0; i < data_length; i++)
 		{ 

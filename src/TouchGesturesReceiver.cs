@@ -49,7 +49,7 @@ public class TouchGesturesReceiver : MonoBehaviour {
 			// its base value.
 			if (dpi_current == 0)
 			{
-				dpi_current = 240;
+				dpi_current = dpi_initial;
 			}
 		}
 		
